@@ -1,0 +1,12 @@
+namespace VelsaTo.QualityControl.UpdateManager
+{
+	/// <summary>
+	/// Has no members besides the default constructor and holds no state.
+	/// </summary>
+	public class MastercamUpdate
+	{
+		public MastercamUpdate()
+		{
+		}
+	}
+}
