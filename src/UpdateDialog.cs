@@ -29,7 +29,7 @@ namespace VelsaTo.QualityControl.UpdateManager
 			// Must run after InitializeComponent, which creates _ButtonOK.
 			InitializeLocal();
 
-			this.Text = _ResourceReader.GetString((int) LocalizedString.MessageDialogTitle);
+			this.Text = _ResourceReader.GetString((int) LocalizedString.LabelMastercamUpdateManagerTitle);
 
 			_ThrownException = thrownException;
 			_UpdateMessage.Text = _ResourceReader.GetString((int) message);

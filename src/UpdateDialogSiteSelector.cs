@@ -23,8 +23,8 @@ namespace VelsaTo.QualityControl.UpdateManager
 		{
 			// Must run first, since it creates the label whose designer text is replaced next.
 			InitializeComponent();
-			_LabelNoUpdateSite.Text = resourceReader.GetString((int) LocalizedString.NoValidUpdateSite);
-			this.Text = resourceReader.GetString((int) LocalizedString.NoValidUpdateSiteTitle);
+			_LabelNoUpdateSite.Text = resourceReader.GetString((int) LocalizedString.ErrorWebConnection);
+			this.Text = resourceReader.GetString((int) LocalizedString.DialogUpdateSiteSelection);
 		}
 
 		/// <summary>

@@ -41,8 +41,8 @@ namespace VelsaTo.QualityControl.UpdateManager
 
 			// A relative path, so where it resolves depends on the process's working directory.
 			_HelpFilePath = ("help\\Update_Manager.chm");
-			_LabelUpdateLocally.Text = _ResourceReader.GetString((int) LocalizedString.InstalledUpdatesPrompt);
-			this.Text = _ResourceReader.GetString((int) LocalizedString.UpdateInstalledDialogTitle);
+			_LabelUpdateLocally.Text = _ResourceReader.GetString((int) LocalizedString.LabelUpdateLocallyText);
+			this.Text = _ResourceReader.GetString((int) LocalizedString.LabelDialogUpdateLocally);
 
 			// Names are the default namespace plus folder and file; a wrong name yields a null
 			// stream, and the Bitmap constructor then throws.
@@ -172,7 +172,7 @@ namespace VelsaTo.QualityControl.UpdateManager
 		private void _ButtonUpdate_Click(object sender, System.EventArgs e)
 		{
 			FolderBrowserDialog folderBrowser = new FolderBrowserDialog();
-			folderBrowser.Description = _ResourceReader.GetString((int) LocalizedString.ChooseInstallTask);
+			folderBrowser.Description = _ResourceReader.GetString((int) LocalizedString.LabelFolderBrowseUpdateSource);
 			// Browsing starts in the user's documents folder.
 			folderBrowser.SelectedPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
 
@@ -188,7 +188,7 @@ namespace VelsaTo.QualityControl.UpdateManager
 				if (0 != filePaths.Length)
 				{
 					StartProgressIndicator();
-					_LabelUpdateLocally.Text = _ResourceReader.GetString((int) LocalizedString.InstallationInProgressPrompt);
+					_LabelUpdateLocally.Text = _ResourceReader.GetString((int) LocalizedString.TextLocalUpdatesInstalling);
 
 					// Run the service releases in order, SR5 before 5d.
 					StringCollection installFiles = new StringCollection();
@@ -216,14 +216,14 @@ namespace VelsaTo.QualityControl.UpdateManager
 					// The completion message appears after this dialog has closed.
 					Close();
 					MessageBox.Show(
-						_ResourceReader.GetString((int) LocalizedString.InstallationCompleteMessage),
-						_ResourceReader.GetString((int) LocalizedString.InstallationCompleteTitle));
+						_ResourceReader.GetString((int) LocalizedString.TextLocalUpdatesInstalled),
+						_ResourceReader.GetString((int) LocalizedString.DialogLocalUpdatesCompleted));
 				}
 				else
 				{
 					MessageBox.Show(
-						_ResourceReader.GetString((int) LocalizedString.NoUpdateFilesLocallyMessage),
-						_ResourceReader.GetString((int) LocalizedString.NoUpdateFilesLocallyTitle));
+						_ResourceReader.GetString((int) LocalizedString.TextNoLocalUpdatesFound),
+						_ResourceReader.GetString((int) LocalizedString.DialogNoLocalUpdatesFound));
 				}
 			}
 		}
