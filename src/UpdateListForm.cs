@@ -4,6 +4,7 @@ namespace VelsaTo.QualityControl.UpdateManager {
     using System.Collections;
     using System.Windows.Forms;
     using System.Drawing;
+    using System.Runtime.InteropServices;
 
     /// <summary>
     /// Dialog that lists update titles with checkboxes and reports download and install progress in
@@ -28,6 +29,20 @@ namespace VelsaTo.QualityControl.UpdateManager {
         private NativeResourceReader _ResourceReader;
         private Bitmap _ProgressStopped;
         private Bitmap _ProgressGoing;
+
+        /// <summary>
+        /// Receives the checked titles when Update is clicked.
+        /// </summary>
+        public event UpdateListEvent UpdateClicked;
+        /// <summary>
+        /// Receives the new state of the save-for-local-installation box.
+        /// </summary>
+        public event BooleanEvent SaveForLocalChanged;
+
+        /// <summary>
+        /// Command 0 displays the topic named by data from the given help file.
+        /// </summary>
+        [DllImport("hhctrl.ocx")] private static extern bool HtmlHelp(IntPtr handle, string file, int command, string data);
 
         /// <summary>
         /// The labels set below must come after InitializeComponent, because the controls are only
@@ -185,6 +200,9 @@ namespace VelsaTo.QualityControl.UpdateManager {
         }
 
         private void _CheckBoxSaveForLocal_CheckedChanged(object sender, System.EventArgs e) {
+            if( null != SaveForLocalChanged ) {
+                SaveForLocalChanged( _CheckBoxSaveForLocal.Checked );
+            }
         }
 
         private void SelectedIndexChangedEventHandler(object sender, System.EventArgs e) {
@@ -229,6 +247,7 @@ namespace VelsaTo.QualityControl.UpdateManager {
 
         public delegate void UpdateListEvent( Queue updateQueue );
         private void ButtonCloseClickEventHandler(object sender, System.EventArgs e) {
+            Close();
         }
 
         /// <summary>
@@ -247,12 +266,31 @@ namespace VelsaTo.QualityControl.UpdateManager {
             DisableUpdateButton();
             DisableCloseButton();
             DisableLocalUpdateCheckBox();
+
+            if( null != UpdateClicked ) {
+                UpdateClicked( updateQueue );
+            }
+        }
+
+        /// <summary>
+        /// Windows turns F1 into HelpRequested by itself; Mono's Windows Forms does not, so F1 is
+        /// raised as HelpRequested here.
+        /// </summary>
+        protected override bool ProcessCmdKey( ref Message msg, Keys keyData ) {
+            if( Keys.F1 == keyData ) {
+                OnHelpRequested( new HelpEventArgs( MousePosition ) );
+                return true;
+            }
+            return base.ProcessCmdKey( ref msg, keyData );
         }
 
         private void HelpButtonClicked(object sender, System.Windows.Forms.HelpEventArgs hlpEvent) {
+            _ButtonHelp_Click( sender, hlpEvent );
+            hlpEvent.Handled = true;
         }
 
         private void _ButtonHelp_Click(object sender, System.EventArgs e) {
+            HtmlHelp( Handle, "help\\Update_Manager.chm", 0, @"UpdateManager/Update_Manager_dialog_box.htm" );
         }
 
         private void InitializeComponent() {
