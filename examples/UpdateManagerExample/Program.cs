@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Windows.Forms;
 using VelsaTo.QualityControl.UpdateManager;
 
 /// <summary>
@@ -21,7 +20,7 @@ internal static class Program
 		}
 		else if ("local" == mode)
 		{
-			Application.Run(new UpdateDialogUpdateLocally(new NativeResourceReader(@"Resources\UpdateManagerRes.dll")));
+			new UpdateDialogUpdateLocally(new NativeResourceReader(@"Resources\UpdateManagerRes.dll")).ShowDialog();
 		}
 		else if ("error" == mode)
 		{
@@ -63,6 +62,6 @@ internal static class Program
 		{
 			Console.WriteLine("Save for local installation: " + saveForLocal);
 		};
-		Application.Run(form);
+		form.ShowDialog();
 	}
 }

@@ -34,7 +34,7 @@ namespace VelsaTo.QualityControl.UpdateManager.Tests
 		private void WriteInstaller(string name)
 		{
 			string path = Path.Combine(_Folder, name);
-			File.WriteAllText(path, "#!/bin/sh\necho " + name + " started >> " + _Log + "\nsleep 0.3\necho " + name + " ended >> " + _Log + "\n");
+			File.WriteAllText(path, "#!/bin/sh\necho " + name + " started >> " + _Log + "\nsleep 0.2\necho " + name + " ended >> " + _Log + "\n");
 			Process.Start("chmod", "+x " + path).WaitForExit();
 		}
 
@@ -71,18 +71,21 @@ namespace VelsaTo.QualityControl.UpdateManager.Tests
 		[Fact]
 		public void RunsTheFoldersInstallersInSortedOrderEachAfterTheLast()
 		{
-			WriteInstaller("b.exe");
-			WriteInstaller("c.exe");
-			WriteInstaller("a.exe");
-			WriteInstaller(Path.Combine("sub", "d.exe"));
+			// Five, so that the folder's own order is unlikely to be sorted already.
+			string[] installers = { "e.exe", "b.exe", "d.exe", "a.exe", "c.exe" };
+			foreach (string installer in installers)
+			{
+				WriteInstaller(installer);
+			}
+			WriteInstaller(Path.Combine("sub", "f.exe"));
 			Assert.Equal(_Strings.GetString((int) LocalizedString.DialogLocalUpdatesCompleted), ChooseFolder());
-			Assert.Equal(new string[] { "a.exe started", "a.exe ended", "b.exe started", "b.exe ended", "c.exe started", "c.exe ended" }, File.ReadAllLines(_Log));
+			Assert.Equal(installers.OrderBy(name => name).SelectMany(name => new string[] { name + " started", name + " ended" }), File.ReadAllLines(_Log));
 		}
 
 		[Fact]
 		public void AFolderWithoutInstallersGivesTheNoUpdatesMessageAndRunsNothing()
 		{
-			WriteInstaller(Path.Combine("sub", "d.exe"));
+			WriteInstaller(Path.Combine("sub", "f.exe"));
 			Assert.Equal(_Strings.GetString((int) LocalizedString.DialogNoLocalUpdatesFound), ChooseFolder());
 			Assert.Empty(File.ReadAllLines(_Log));
 		}
