@@ -32,6 +32,7 @@ namespace VelsaTo.QualityControl.UpdateManager
 			// title and message.
 			UpdateDialog theDialog = new UpdateDialog(_ResourceReader, theTitle, message);
 			theDialog.ShowDialog();
+			theDialog.Dispose();
 			return false;
 		}
 	}

@@ -57,7 +57,7 @@ namespace VelsaTo.QualityControl.UpdateManager
 				// itself.
 				aWebRequest.AllowAutoRedirect = false;
 
-				aWebRequest.GetResponse();
+				aWebRequest.GetResponse().Close();
 
 				ProcessStartInfo webStartInfo = new ProcessStartInfo();
 				webStartInfo.RedirectStandardOutput = false;
@@ -67,6 +67,7 @@ namespace VelsaTo.QualityControl.UpdateManager
 				Process webProcess = new Process();
 				webProcess.StartInfo = webStartInfo;
 				webProcess.Start();
+				webProcess.Dispose();
 			}
 			catch (WebException )
 			{
@@ -74,6 +75,7 @@ namespace VelsaTo.QualityControl.UpdateManager
 				// start, propagate to the caller.
 				UpdateDialogSiteSelector aDialog = new UpdateDialogSiteSelector(_ResourceReader, _UpdateWebSite);
 				aDialog.ShowDialog();
+				aDialog.Dispose();
 			}
 			return true;
 		}

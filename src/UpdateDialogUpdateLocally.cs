@@ -62,6 +62,8 @@ namespace VelsaTo.QualityControl.UpdateManager
 				{
 					components.Dispose();
 				}
+				_ProgressStopped.Dispose();
+				_ProgressGoing.Dispose();
 			}
 			base.Dispose( disposing );
 		}
@@ -178,6 +180,7 @@ namespace VelsaTo.QualityControl.UpdateManager
 
 			DialogResult result = folderBrowser.ShowDialog();
 			string path = folderBrowser.SelectedPath;
+			folderBrowser.Dispose();
 
 			if (DialogResult.OK == result)
 			{
@@ -189,6 +192,8 @@ namespace VelsaTo.QualityControl.UpdateManager
 				{
 					StartProgressIndicator();
 					_LabelUpdateLocally.Text = _ResourceReader.GetString((int) LocalizedString.TextLocalUpdatesInstalling);
+					// Painted now, since the installers below keep the UI thread from painting.
+					Application.DoEvents();
 
 					// Run the service releases in order, SR5 before 5d.
 					StringCollection installFiles = new StringCollection();
@@ -212,6 +217,7 @@ namespace VelsaTo.QualityControl.UpdateManager
 						// Each installer must finish before the next starts; the wait blocks the
 						// UI thread, so the dialog does not respond while installers run.
 						processRunWizard.WaitForExit();
+						processRunWizard.Dispose();
 					}
 					// The completion message appears after this dialog has closed.
 					Close();

@@ -132,11 +132,11 @@ namespace VelsaTo.QualityControl.UpdateManager {
         }
 
         /// <summary>
-        /// The title must match a list item. FindString returns -1 otherwise, and RemoveAt(-1)
+        /// The title must equal a list item. IndexOf returns -1 otherwise, and RemoveAt(-1)
         /// throws.
         /// </summary>
         public void DisplayDownloadCompleted(string updateTitle) {
-            int itemIndex = _UpdateListBox.FindString( updateTitle );
+            int itemIndex = _UpdateListBox.Items.IndexOf( updateTitle );
             _UpdateListBox.Items.RemoveAt( itemIndex );
             _UpdateListBox.EndUpdate();
             EnableCloseButton();
@@ -431,6 +431,8 @@ namespace VelsaTo.QualityControl.UpdateManager {
                 if( components != null ) {
                     components.Dispose();
                 }
+                _ProgressStopped.Dispose();
+                _ProgressGoing.Dispose();
             }
             base.Dispose( disposing );
         }
