@@ -40,7 +40,7 @@ namespace VelsaTo.QualityControl.UpdateManager
 			_ResourceReader = resourceReader;
 
 			// A relative path, so where it resolves depends on the process's working directory.
-			_HelpFilePath = ("help\\Update_Manager.chm");
+			_HelpFilePath = "help\\Update_Manager.chm";
 			_LabelUpdateLocally.Text = _ResourceReader.GetString((int) LocalizedString.LabelUpdateLocallyText);
 			this.Text = _ResourceReader.GetString((int) LocalizedString.LabelDialogUpdateLocally);
 

@@ -82,9 +82,9 @@ namespace VelsaTo.QualityControl.UpdateManager {
             closeImage.MakeTransparent();
             helpImage.MakeTransparent();
 
-            _ButtonUpdate.Image = ( System.Drawing.Image )updateImage;
-            _ButtonClose.Image = ( System.Drawing.Image )closeImage;
-            _ButtonHelp.Image = ( System.Drawing.Image )helpImage;
+            _ButtonUpdate.Image = updateImage;
+            _ButtonClose.Image = closeImage;
+            _ButtonHelp.Image = helpImage;
         }
 
         public bool IsMaintenanceMode {
@@ -193,10 +193,10 @@ namespace VelsaTo.QualityControl.UpdateManager {
         /// the image they set.
         /// </summary>
         private void StartProgressIndicator() {
-            _ProgressIndicator.Image = ( System.Drawing.Image )_ProgressGoing;
+            _ProgressIndicator.Image = _ProgressGoing;
         }
         private void StopProgressIndicator() {
-            _ProgressIndicator.Image = ( System.Drawing.Image )_ProgressStopped;
+            _ProgressIndicator.Image = _ProgressStopped;
         }
 
         private void _CheckBoxSaveForLocal_CheckedChanged(object sender, System.EventArgs e) {
