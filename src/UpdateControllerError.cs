@@ -26,11 +26,9 @@ namespace VelsaTo.QualityControl.UpdateManager
 		/// </summary>
 		public bool RunUpdateManager()
 		{
-			LocalizedString theTitle = LocalizedString.ErrorDialogTitle;
-			LocalizedString message = LocalizedString.ErrorNoLanguageFound;
 			// The title comes from its own resource, so this uses the overload that sets both
 			// title and message.
-			UpdateDialog theDialog = new UpdateDialog(_ResourceReader, theTitle, message);
+			UpdateDialog theDialog = new UpdateDialog(_ResourceReader, LocalizedString.ErrorDialogTitle, LocalizedString.ErrorNoLanguageFound);
 			theDialog.ShowDialog();
 			theDialog.Dispose();
 			return false;
