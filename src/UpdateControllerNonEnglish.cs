@@ -19,15 +19,15 @@ namespace VelsaTo.QualityControl.UpdateManager
 			ConfigurationManager configuration = new ConfigurationManager();
 			_ResourceReader = new NativeResourceReader(@"Resources\UpdateManagerRes.dll");
 
-			string s = configuration.GetSettingAsString("updatesite");
+			string updateSite = configuration.GetSettingAsString("updatesite");
 
-			if (null == s)
+			if (null == updateSite)
 			{
 				_UpdateWebSite = null;
 			}
 			else
 			{
-				_UpdateWebSite = new Uri(s);
+				_UpdateWebSite = new Uri(updateSite);
 			}
 		}
 
