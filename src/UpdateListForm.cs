@@ -284,7 +284,7 @@ namespace VelsaTo.QualityControl.UpdateManager {
             return base.ProcessCmdKey( ref msg, keyData );
         }
 
-        private void HelpButtonClicked(object sender, System.Windows.Forms.HelpEventArgs hlpEvent) {
+        private void HelpRequestedEventHandler(object sender, System.Windows.Forms.HelpEventArgs hlpEvent) {
             _ButtonHelp_Click( sender, hlpEvent );
             hlpEvent.Handled = true;
         }
@@ -417,7 +417,7 @@ namespace VelsaTo.QualityControl.UpdateManager {
             this.MinimizeBox = false;
             this.Name = "UpdateListForm";
             this.TransparencyKey = System.Drawing.Color.Silver;
-            this.HelpRequested += new System.Windows.Forms.HelpEventHandler(this.HelpButtonClicked);
+            this.HelpRequested += new System.Windows.Forms.HelpEventHandler(this.HelpRequestedEventHandler);
             ( (System.ComponentModel.ISupportInitialize)( this._ProgressIndicator ) ).EndInit();
             this.ResumeLayout(false);
 
